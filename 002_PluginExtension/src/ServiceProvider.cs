@@ -85,7 +85,7 @@ namespace Plugin.Extension
 				{
 					loggerConfiguration.Enrich.WithProperty(logProperty.Key, logProperty.Value);
 				}
-				if (elkUri != null) loggerConfiguration.WriteTo.Http(elkUri);
+				if (elkUri != null) loggerConfiguration.WriteTo.Http(elkUri, null);
 				if (sentryUri != null)
 					loggerConfiguration.WriteTo.Sentry(o =>
 					{

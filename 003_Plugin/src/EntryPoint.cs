@@ -49,8 +49,7 @@ namespace Plugin
 
                 ServiceProvider.AddLogger(
                     _logProperties,
-                    sentryDsn: "https://YOUR_SENTRY_KEY@sentry.example/0",
-                    useSentryContext: true);
+                    sentryUri: "https://YOUR_SENTRY_KEY@sentry.example/0");
 
                 // Created last so that every dependency and the logger are registered before the
                 // plugin module resolves them.

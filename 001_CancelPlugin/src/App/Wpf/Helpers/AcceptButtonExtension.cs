@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using CancelPlugin.App.Wpf.Utils;
 using ReactiveUI;
 
 namespace CancelPlugin.App.Wpf.Helpers

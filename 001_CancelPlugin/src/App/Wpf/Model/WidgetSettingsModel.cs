@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reactive.Disposables;
 using System.Windows;
-using CancelPlugin.App.Wpf.Utils;
 using Newtonsoft.Json;
 using ReactiveUI;
 using Serilog;

@@ -12,6 +12,7 @@ using CancelPlugin.App.Wpf.View;
 using System.Reactive.Disposables;
 using Plugin.Extension;
 using Autofac;
+using Splat;
 
 namespace CancelPlugin.App.Wpf.ViewModel
 {
