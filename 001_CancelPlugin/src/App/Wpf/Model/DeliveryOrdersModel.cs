@@ -239,18 +239,18 @@ namespace CancelPlugin.App.Wpf.Model
         }
 
         /// <summary>
-        /// Runs on the calling thread, not the dispatcher. When no cause was chosen, it falls back
-        /// to the server cause whose name contains the postponement name, compared
-        /// case-insensitively.
+        /// Runs on the calling thread, not the dispatcher. The detail is decided by the entry of
+        /// DeliveryCancelCauseList: the chosen cause or, when none was chosen, the hidden entry whose
+        /// name contains the postponement name, compared case-insensitively. The front's cause sent
+        /// is the one with that entry's Id.
         /// </summary>
         public bool CanceledOrder(OrderCardDto order)
         {
             var deliveryOrder = PluginContext.Operations.GetDeliveryOrderById(order.OrderId);
 
-            var cause = order.CancelCause == null
-                ? PluginContext.Operations.GetDeliveryCancelCauses().FirstOrDefault(q => q.Name.ToLower()
-                        .Contains(_postponementOfDeliveryTime.ToLower()))
-                : PluginContext.Operations.GetDeliveryCancelCauseById(order.CancelCause.Id);
+            var listCause = order.CancelCause ?? DeliveryCancelCauseList.FirstOrDefault(q => q.Name.ToLower()
+                        .Contains(_postponementOfDeliveryTime.ToLower()));
+            var cause = listCause == null ? null : PluginContext.Operations.GetDeliveryCancelCauseById(listCause.Id);
 
             // No cancel request is sent when no cause can be resolved.
             if (cause == null)
@@ -264,21 +264,21 @@ namespace CancelPlugin.App.Wpf.Model
             var detail = "";
             try
             {
-                if (cause.Name.ToLower().Contains(_noDishes.ToLower()))
+                if (listCause.Name.ToLower().Contains(_noDishes.ToLower()))
                 {
                     // The detail is the JSON of the checked position ids, for example
                     // {"ids":[...]}. Virtual causes get the "Блюда нет " prefix so the reason can
                     // still be read.
                     var checkedIds = new { ids = order.DishList.Where(q => q.IsCheckedDish).Select(s => s.PositionId).ToArray() };
-                    detail = DeliveryCancelCauseList.FirstOrDefault(q => q.Id == cause.Id).IsVirtual ? $"Блюда нет {JsonConvert.SerializeObject(checkedIds)}" : JsonConvert.SerializeObject(checkedIds);
+                    detail = listCause.IsVirtual ? $"Блюда нет {JsonConvert.SerializeObject(checkedIds)}" : JsonConvert.SerializeObject(checkedIds);
                 }
 
                 // This check runs after the dish check, so a cause whose name matches both ends up
                 // with the postponement detail. The new time is ExpectedDeliverTime plus
                 // TimeTransfer, for example 18:00 + 00:30 gives 18:30.
-                if (cause.Name.ToLower().Contains(_postponementOfDeliveryTime.ToLower()))
+                if (listCause.Name.ToLower().Contains(_postponementOfDeliveryTime.ToLower()))
                 {
-                    detail = DeliveryCancelCauseList.FirstOrDefault(q => q.Id == cause.Id).IsVirtual ? $"Перенос {JsonConvert.SerializeObject(new { expectedDeliverTime = order.ExpectedDeliverTime.Add(order.TimeTransfer) })}" : JsonConvert.SerializeObject(new { expectedDeliverTime = order.ExpectedDeliverTime.Add(order.TimeTransfer) });
+                    detail = listCause.IsVirtual ? $"Перенос {JsonConvert.SerializeObject(new { expectedDeliverTime = order.ExpectedDeliverTime.Add(order.TimeTransfer) })}" : JsonConvert.SerializeObject(new { expectedDeliverTime = order.ExpectedDeliverTime.Add(order.TimeTransfer) });
                 }
 
                 // Any other cause sends the free-text comment. When there is no comment, a fixed
@@ -530,8 +530,8 @@ namespace CancelPlugin.App.Wpf.Model
                         .Contains(_postponementOfDeliveryTime.ToLower())) is null)
                     {
                         // When the server has no postponement cause, a hidden one is added that
-                        // reuses the Id of the cause named for deleting restaurant data.
-                        // Cancelling with it therefore sends that server cause.
+                        // reuses the Id of the cause named for deleting restaurant data and is
+                        // marked virtual. Cancelling with it therefore sends that server cause.
                         DeliveryCancelCauseList.Add(DeliveryCancelCauseList
                             .Where(q => q.Name.ToLower()
                             .Contains(_deletingRestaurantData.ToLower()))
@@ -539,7 +539,8 @@ namespace CancelPlugin.App.Wpf.Model
                             {
                                 Id = s.Id,
                                 Name = _postponementOfDeliveryTime,
-                                IsVisible = false
+                                IsVisible = false,
+                                IsVirtual = true
                             })
                             .FirstOrDefault()
                         );
@@ -558,7 +559,8 @@ namespace CancelPlugin.App.Wpf.Model
                             {
                                 Id = s.Id,
                                 Name = _noDishes,
-                                IsVisible = true
+                                IsVisible = true,
+                                IsVirtual = true
                             })
                             .FirstOrDefault()
                         );
