@@ -7,6 +7,9 @@ using Plugin.Extension;
 using Serilog;
 using Xunit;
 
+// The front's PluginContext and the container are static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace CancelPlugin.Tests
 {
     /// <summary>
