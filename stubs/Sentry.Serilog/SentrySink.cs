@@ -1,5 +1,6 @@
 // Stand-in of Sentry's Serilog sink package: WriteTo.Sentry(options) initialises the Sentry
-// package with the options and hands it each Serilog event.
+// package with the options; Error and Fatal events become Sentry events, Information and Warning
+// become breadcrumbs sent with the next event, Debug and Verbose are dropped.
 using System;
 using Sentry;
 using Sentry.Serilog;
@@ -25,10 +26,21 @@ namespace Sentry.Serilog
 
         public void Emit(LogEvent logEvent)
         {
+            if (logEvent.Level < LogEventLevel.Information)
+                return;
+
+            if (logEvent.Level < LogEventLevel.Error)
+            {
+                SentrySdk.AddBreadcrumb(logEvent.RenderMessage(), level: logEvent.Level == LogEventLevel.Warning
+                    ? BreadcrumbLevel.Warning
+                    : BreadcrumbLevel.Info);
+                return;
+            }
+
             var sentryEvent = new SentryEvent(logEvent.Exception)
             {
                 Message = logEvent.RenderMessage(),
-                Level = ToSentryLevel(logEvent.Level),
+                Level = logEvent.Level == LogEventLevel.Fatal ? SentryLevel.Fatal : SentryLevel.Error,
             };
             foreach (var property in logEvent.Properties)
             {
@@ -36,18 +48,6 @@ namespace Sentry.Serilog
             }
 
             SentrySdk.CaptureEvent(sentryEvent);
-        }
-
-        private static SentryLevel ToSentryLevel(LogEventLevel level)
-        {
-            switch (level)
-            {
-                case LogEventLevel.Fatal: return SentryLevel.Fatal;
-                case LogEventLevel.Error: return SentryLevel.Error;
-                case LogEventLevel.Warning: return SentryLevel.Warning;
-                case LogEventLevel.Information: return SentryLevel.Info;
-                default: return SentryLevel.Debug;
-            }
         }
 
         public void Dispose() => _sdk.Dispose();
