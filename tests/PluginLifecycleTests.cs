@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Autofac;
@@ -35,6 +36,12 @@ namespace CancelPlugin.Tests
 
             Assert.Empty(front.MenuButtons);
             Assert.Contains("[INFO] Интеграция виджета, успешно выгружена", output.ToString());
+
+            // InitPlugin, which EntryPoint does not keep (here its start failed without WPF), must
+            // not log an unload when it is collected.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.DoesNotContain("Виджет плагина отмены был успешно выгружен", output.ToString());
         }
     }
 }

@@ -10,8 +10,8 @@ namespace CancelPlugin
         private readonly CompositeDisposable _disposables;
 
         /// <summary>
-        /// Runs at most once per instance; the log line below is written on every call, including
-        /// the finalizer path, where the logger may already be gone.
+        /// Runs at most once per instance; the unload is logged only on the first explicit
+        /// Dispose, never from the finalizer, where the logger may already be gone.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -22,16 +22,15 @@ namespace CancelPlugin
                     // Owned disposables are released only on an explicit Dispose, never from the
                     // finalizer.
                     _disposables?.Dispose();
+                    PluginContext.Logger.Information("Виджет плагина отмены был успешно выгружен");
                 }
 
                 disposedValue = true;
             }
-            
-            PluginContext.Logger.Information("Виджет плагина отмены был успешно выгружен");
         }
 
         /// <summary>
-        /// Finalizer path skips the composite, so only the flag and the log line are touched.
+        /// Finalizer path skips the composite and the log line, so only the flag is touched.
         /// </summary>
         ~InitPlugin()
         {

@@ -137,18 +137,15 @@ namespace CancelPlugin.App.Wpf.Extension
             // rather than a negative value.
             card.Duration = duration.Ticks > 0 ? duration : TimeSpan.Zero;
 
-            // The style steps run in order and a later one overwrites an earlier one: with a
-            // 10-minute setting, an order 15 minutes old and past its deadline ends as Pending,
-            // not Overdue.
+            // The critical style wins: with a 10-minute setting, an order 15 minutes old and past
+            // its deadline ends as Overdue, not Pending.
             if ((DateTime.Now - card.CreateTimeOrder) > card.Duration)
                 card = card.ChangeStyleCriticalOrderCard();
-
-            if ((DateTime.Now - card.CreateTimeOrder) > TimeSpan.FromMinutes(settings.MinutesToChangeStatus))
+            else if ((DateTime.Now - card.CreateTimeOrder) > TimeSpan.FromMinutes(settings.MinutesToChangeStatus))
                 card = card.ChangeStyleWarningOrderCard();
-
-            // An age exactly equal to the setting matches neither check, so the card keeps
-            // whatever the previous step set.
-            if ((DateTime.Now - card.CreateTimeOrder) < TimeSpan.FromMinutes(settings.MinutesToChangeStatus))
+            // An age exactly equal to the setting matches neither check, so the card keeps its
+            // default style.
+            else if ((DateTime.Now - card.CreateTimeOrder) < TimeSpan.FromMinutes(settings.MinutesToChangeStatus))
                 card = card.ChangeStyleNormalOrderCard();
 
             return card;

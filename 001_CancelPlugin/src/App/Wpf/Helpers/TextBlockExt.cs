@@ -26,7 +26,7 @@ namespace CancelPlugin.App.Wpf.Helpers
 
             // Text bound or changed after initialization is not shortened; CountChar 0 turns
             // trimming off, and with CountChar 5 the text "Борщ с пампушками" becomes "Борщ ...".
-            if (!string.IsNullOrWhiteSpace(Text) && CountChar != 0 && Text.Length >= CountChar)
+            if (!string.IsNullOrWhiteSpace(Text) && CountChar != 0 && Text.Length > CountChar)
                 Text = Text.Substring(0, CountChar) + "...";
         }
     }

@@ -376,16 +376,14 @@ namespace CancelPlugin.App.Wpf.Model
                                 orderCard.ChangeStyleWarningOrderCard();
                             }
 
-                            // For a card younger than the limit, the normal style below is applied
-                            // after this one.
+                            // The critical style wins over both the warning and the normal one.
                             if (orderCard.Duration == TimeSpan.Zero)
                             {
                                 orderCard.ChangeStyleCriticalOrderCard();
                             }
-
                             // This is the exact complement of the warning condition, so each card
-                            // gets either the warning or the normal call on every pass.
-                            if (DateTime.Now - orderCard.CreateTimeOrder < TimeSpan.FromMinutes(Settings.MinutesToChangeStatus))
+                            // with time left gets either the warning or the normal call on every pass.
+                            else if (DateTime.Now - orderCard.CreateTimeOrder < TimeSpan.FromMinutes(Settings.MinutesToChangeStatus))
                             {
                                 orderCard.ChangeStyleNormalOrderCard();
                             }
@@ -430,6 +428,10 @@ namespace CancelPlugin.App.Wpf.Model
                                 // GetOrderCard can throw here. The catch below logs the failure,
                                 // and the order gets no card.
                                 var orderedOrder = deliveryOrder.GetOrderCard(Settings);
+
+                                // Orders for which GetOrderCard returns null get no card.
+                                if (orderedOrder == null)
+                                    return;
 
                                 DeliveryOrderList.Add(orderedOrder);
 
@@ -527,11 +529,13 @@ namespace CancelPlugin.App.Wpf.Model
 
                     if (DeliveryCancelCauseList
                         .FirstOrDefault(q => q.Name.ToLower()
-                        .Contains(_postponementOfDeliveryTime.ToLower())) is null)
+                        .Contains(_postponementOfDeliveryTime.ToLower())) is null
+                        && DeliveryCancelCauseList.Any(q => q.Name.ToLower().Contains(_deletingRestaurantData.ToLower())))
                     {
                         // When the server has no postponement cause, a hidden one is added that
                         // reuses the Id of the cause named for deleting restaurant data and is
                         // marked virtual. Cancelling with it therefore sends that server cause.
+                        // Without that server cause nothing is added.
                         DeliveryCancelCauseList.Add(DeliveryCancelCauseList
                             .Where(q => q.Name.ToLower()
                             .Contains(_deletingRestaurantData.ToLower()))
@@ -548,7 +552,8 @@ namespace CancelPlugin.App.Wpf.Model
 
                     if (DeliveryCancelCauseList
                         .FirstOrDefault(q => q.Name.ToLower()
-                        .Contains(_noDishes.ToLower())) is null)
+                        .Contains(_noDishes.ToLower())) is null
+                        && DeliveryCancelCauseList.Any(q => q.Name.ToLower().Contains(_deletingRestaurantData.ToLower())))
                     {
                         // The same substitution is made for the dish-unavailable cause, but this
                         // one stays visible.

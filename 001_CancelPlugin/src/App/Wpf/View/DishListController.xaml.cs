@@ -38,9 +38,10 @@ namespace CancelPlugin.App.Wpf.View
                 {
                     // Height and hidden count are recomputed only when the list instance is
                     // replaced, not when items are added or removed.
-                    if (o is DishListController control)
+                    // A null new list, as when the card's data context is cleared, leaves the
+                    // heights as they were.
+                    if (o is DishListController control && args.NewValue != null)
                     {
-                        // A null new list makes the Count reads below throw.
                         control.DishList = (ObservableCollection<OrderDishDto>)args.NewValue;
                         // Full height of all rows: 5 dishes at HeightElement 10 give 50.
                         control.MaxHeightList = control.DishList.Count * control.HeightElement;
@@ -94,9 +95,14 @@ namespace CancelPlugin.App.Wpf.View
                     if (o is DishListController control)
                     {
                         control.CountVisibilityElements = (int)args.NewValue;
-                        // Resets the collapsed height to the visible count times row height, even
-                        // when fewer dishes exist.
-                        control.ActualHeightList = control.CountVisibilityElements * control.HeightElement;
+                        // Recomputes the collapsed height and hidden count as for a new list; with
+                        // no list yet the height is the visible count times row height.
+                        control.ActualHeightList = control.DishList == null || control.DishList.Count > control.CountVisibilityElements
+                            ? control.CountVisibilityElements * control.HeightElement
+                            : control.DishList.Count * control.HeightElement;
+                        control.CountHideElements = control.DishList == null || control.DishList.Count <= control.CountVisibilityElements
+                            ? 0
+                            : control.DishList.Count - control.CountVisibilityElements;
                     }
                 }));
         public int CountVisibilityElements {
