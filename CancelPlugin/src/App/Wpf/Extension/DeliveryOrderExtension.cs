@@ -20,12 +20,12 @@ namespace CancelPlugin.App.Wpf.Extension
         {
             try
             {
-                var status = order.Payments.FirstOrDefault();
+                var payment = order.Payments.FirstOrDefault();
 
-                if (status == null)
+                if (payment == null)
                     return "Не оплачен";
 
-                if (status.Status == PaymentStatus.Processed)
+                if (payment.Status == PaymentStatus.Processed)
                     return "Оплачен";
 
                 return "Не оплачен";

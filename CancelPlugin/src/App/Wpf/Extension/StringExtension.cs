@@ -9,14 +9,14 @@ namespace CancelPlugin.App.Wpf.Extension
         /// False when either string is null or empty; splitting on the separator keeps spaces, so
         /// "a; b" does not match "b".
         /// </summary>
-        public static bool Contains(this string origenArrayStr, char charSplit, string containsStr)
+        public static bool Contains(this string separatedList, char separator, string entry)
         {
-            if (string.IsNullOrEmpty(origenArrayStr) || string.IsNullOrEmpty(containsStr))
+            if (string.IsNullOrEmpty(separatedList) || string.IsNullOrEmpty(entry))
                 return false;
 
-            var list = origenArrayStr.ToLower().Split(charSplit).ToList();
+            var list = separatedList.ToLower().Split(separator).ToList();
 
-            return list.Contains(containsStr.ToLower());
+            return list.Contains(entry.ToLower());
         }
     }
 }

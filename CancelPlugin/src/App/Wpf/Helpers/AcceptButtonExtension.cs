@@ -17,7 +17,7 @@ namespace CancelPlugin.App.Wpf.Helpers
         /// rather than to the current ExpectedTime, so delays don't accumulate: base 12:00 with 15
         /// min gives 12:15, then 30 min gives 12:30, not 12:45.
         /// </summary>
-        private DateTime _dateTime;
+        private DateTime _baseExpectedTime;
         
         public string MainButtonText
         {
@@ -79,7 +79,7 @@ namespace CancelPlugin.App.Wpf.Helpers
                     
                     obj.TimeTransfer = (TimeSpan) args.NewValue;
                     // Setting ExpectedTime fires its own callback, which updates AlterContent.
-                    obj.ExpectedTime = obj._dateTime.Add(obj.TimeTransfer);
+                    obj.ExpectedTime = obj._baseExpectedTime.Add(obj.TimeTransfer);
 
                     // Green or orange is applied only while the order is New. Pending and Overdue
                     // keep their status colours whatever the delay.
@@ -161,7 +161,7 @@ namespace CancelPlugin.App.Wpf.Helpers
         protected override void OnInitialized(EventArgs e)
         {
             base.OnInitialized(e);
-            _dateTime = ExpectedTime;
+            _baseExpectedTime = ExpectedTime;
             switch (OrderStatus)
             {
                 case DeliveryOrderStatus.New:

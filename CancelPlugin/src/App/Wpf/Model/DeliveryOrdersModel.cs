@@ -193,11 +193,11 @@ namespace CancelPlugin.App.Wpf.Model
                         var confirmOrder = PluginContext.Operations.GetDeliveryOrderById(order.OrderId)
                                            ?? throw new ArgumentNullException($"Не удалось найти заказ #{order.OrderId}");
 
-                        var s = PluginContext.Operations.CreateEditSession();
+                        var editSession = PluginContext.Operations.CreateEditSession();
                         // The changes are submitted before printing, so the kitchen ticket is not
                         // printed if saving the confirm time throws.
-                        s.ChangeDeliveryConfirmTime(DateTime.Now, confirmOrder);
-                        PluginContext.Operations.SubmitChanges(PluginContext.Credentials, s);
+                        editSession.ChangeDeliveryConfirmTime(DateTime.Now, confirmOrder);
+                        PluginContext.Operations.SubmitChanges(PluginContext.Credentials, editSession);
 
                         PluginContext.Operations.PrintOrderItems(PluginContext.Credentials, confirmOrder, confirmOrder.GetOrderCookingItems());
 
@@ -427,20 +427,20 @@ namespace CancelPlugin.App.Wpf.Model
                             {
                                 // GetOrderCard can throw here. The catch below logs the failure,
                                 // and the order gets no card.
-                                var orderedOrder = deliveryOrder.GetOrderCard(Settings);
+                                var orderCard = deliveryOrder.GetOrderCard(Settings);
 
                                 // Orders for which GetOrderCard returns null get no card.
-                                if (orderedOrder == null)
+                                if (orderCard == null)
                                     return;
 
-                                DeliveryOrderList.Add(orderedOrder);
+                                DeliveryOrderList.Add(orderCard);
 
                                 if (Settings.IsEnableSoundNotification)
                                 {
                                     SoundNotificationHelper.New();
                                 }
 
-                                _logger.Information("Был создан новый заказ № {OrderNumber}", orderedOrder.OrderNumber);
+                                _logger.Information("Был создан новый заказ № {OrderNumber}", orderCard.OrderNumber);
 
                                 RxOrderHelper.CountDeliveryOrders
                                     .OnNext(new DeliveryCountOrderDto
@@ -506,12 +506,12 @@ namespace CancelPlugin.App.Wpf.Model
                     .Where(orders => _useStatus.Contains(orders.Status) && orders.Items.Where(item => item.Status != OrderItemStatus.Added).ToList().Count == 0)
                     .ToList()
                     .ForEach(o => {
-                        var orderedOrder = o.GetOrderCard(Settings);
+                        var orderCard = o.GetOrderCard(Settings);
 
                         // Orders for which GetOrderCard returns null get no card.
-                        if (orderedOrder != null)
+                        if (orderCard != null)
                         {
-                            DeliveryOrderList.Add(orderedOrder);
+                            DeliveryOrderList.Add(orderCard);
                         }
                     });
 

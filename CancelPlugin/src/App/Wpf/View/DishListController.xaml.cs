@@ -192,23 +192,23 @@ namespace CancelPlugin.App.Wpf.View
                     if (o is DishListController control)
                     {
                         // Statuses other than these three leave the current colours unchanged.
-                        DeliveryOrderStatus enumValue = (DeliveryOrderStatus)args.NewValue;
+                        DeliveryOrderStatus status = (DeliveryOrderStatus)args.NewValue;
                         
-                        if (enumValue == DeliveryOrderStatus.New)
+                        if (status == DeliveryOrderStatus.New)
                         {
                             control.Background = ColorBrush.White;
                             control.Foreground = ColorBrush.Black;
                             control.ColorBorderBrush = ColorBrush.LightGray;
                         }
 
-                        if (enumValue == DeliveryOrderStatus.Pending)
+                        if (status == DeliveryOrderStatus.Pending)
                         {
                             control.Background = ColorBrush.Orange;
                             control.Foreground = ColorBrush.White;
                             control.ColorBorderBrush = ColorBrush.LightOrange;
                         }
 
-                        if (enumValue == DeliveryOrderStatus.Overdue)
+                        if (status == DeliveryOrderStatus.Overdue)
                         {
                             control.Background = ColorBrush.Red;
                             control.Foreground = ColorBrush.White;

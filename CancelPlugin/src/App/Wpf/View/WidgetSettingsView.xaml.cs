@@ -21,7 +21,7 @@ namespace CancelPlugin.App.Wpf.View
                 .DisposeWith(dispose));
             // Registered with handledEventsToo, because a TextBox handles the left press itself
             // and a plain handler would not fire.
-            this.MinutesToChangeStatus.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(NumbInputEvent), true);
+            this.MinutesToChangeStatus.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(NumberInputEvent), true);
             this.YandexSourceTextBox.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(StringInputEvent), true);
             this.DeliveryClubSourceTextBox.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(StringInputEvent), true);
             this.OwnDeliverySourceTextBox.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(StringInputEvent), true);
@@ -65,7 +65,7 @@ namespace CancelPlugin.App.Wpf.View
             }
         }
         
-        private void NumbInputEvent(object sender, MouseButtonEventArgs e)
+        private void NumberInputEvent(object sender, MouseButtonEventArgs e)
         {
             if (sender is TextBox)
             {

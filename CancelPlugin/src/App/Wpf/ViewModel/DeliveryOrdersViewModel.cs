@@ -275,18 +275,18 @@ namespace CancelPlugin.App.Wpf.ViewModel
                 //Если выбрана "Блюда нет", перепривязываем обратно карточку заказа
                 if (item.Name.ToLower().Contains("Блюда нет".ToLower()))
                 {
-                    foreach (var deliveryOrders in DeliveryOrderList.Where(q => q.OrderId != id))
+                    foreach (var card in DeliveryOrderList.Where(q => q.OrderId != id))
                     {
-                        deliveryOrders.CancelControlVisibility = Visibility.Collapsed;
-                        deliveryOrders.OrderCardVisibility = Visibility.Visible;
-                        deliveryOrders.DishCancelControlVisibility = Visibility.Collapsed;
+                        card.CancelControlVisibility = Visibility.Collapsed;
+                        card.OrderCardVisibility = Visibility.Visible;
+                        card.DishCancelControlVisibility = Visibility.Collapsed;
                     }
 
-                    foreach (var deliveryOrders in DeliveryOrderList.Where(q => q.OrderId == SelectedOrder.OrderId))
+                    foreach (var card in DeliveryOrderList.Where(q => q.OrderId == SelectedOrder.OrderId))
                     {
-                        deliveryOrders.CancelControlVisibility = Visibility.Collapsed;
-                        deliveryOrders.OrderCardVisibility = Visibility.Collapsed;
-                        deliveryOrders.DishCancelControlVisibility = Visibility.Visible;
+                        card.CancelControlVisibility = Visibility.Collapsed;
+                        card.OrderCardVisibility = Visibility.Collapsed;
+                        card.DishCancelControlVisibility = Visibility.Visible;
                     }
 
                     // continue skips the comment-card steps below. On this path the comment
@@ -295,22 +295,22 @@ namespace CancelPlugin.App.Wpf.ViewModel
                 }
 
                 //Действия в других случаях.
-                foreach (var deliveryOrders in DeliveryOrderList.Where(q => q.OrderId != id))
+                foreach (var card in DeliveryOrderList.Where(q => q.OrderId != id))
                 {
-                    deliveryOrders.CancelControlVisibility = Visibility.Collapsed;
-                    deliveryOrders.OrderCardVisibility = Visibility.Visible;
-                    deliveryOrders.DishCancelControlVisibility = Visibility.Collapsed;
-                    deliveryOrders.CauseCommentControlVisibility = false;
-                    deliveryOrders.CancelCauseComment = string.Empty;
+                    card.CancelControlVisibility = Visibility.Collapsed;
+                    card.OrderCardVisibility = Visibility.Visible;
+                    card.DishCancelControlVisibility = Visibility.Collapsed;
+                    card.CauseCommentControlVisibility = false;
+                    card.CancelCauseComment = string.Empty;
                 }
 
-                foreach (var deliveryOrders in DeliveryOrderList.Where(q => q.OrderId == SelectedOrder.OrderId))
+                foreach (var card in DeliveryOrderList.Where(q => q.OrderId == SelectedOrder.OrderId))
                 {
-                    deliveryOrders.CancelControlVisibility = Visibility.Collapsed;
-                    deliveryOrders.OrderCardVisibility = Visibility.Collapsed;
-                    deliveryOrders.DishCancelControlVisibility = Visibility.Collapsed;
-                    deliveryOrders.CauseCommentControlVisibility = true;
-                    deliveryOrders.CancelCauseComment = string.Empty;
+                    card.CancelControlVisibility = Visibility.Collapsed;
+                    card.OrderCardVisibility = Visibility.Collapsed;
+                    card.DishCancelControlVisibility = Visibility.Collapsed;
+                    card.CauseCommentControlVisibility = true;
+                    card.CancelCauseComment = string.Empty;
                 }
             }
         }
