@@ -52,8 +52,7 @@ namespace CancelPlugin
         /// </summary>
         private void StartWidget() => Application.Current.Dispatcher.Invoke(() =>
         {
-            var deliveryOrders = new WidgetView();
-            deliveryOrders.Show();
+            new WidgetView().Show();
         });
     }
 }

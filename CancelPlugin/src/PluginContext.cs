@@ -43,9 +43,7 @@ namespace CancelPlugin
 
             // Fails startup before any property is assigned, so a missing operation service leaves
             // the context fully empty.
-            var service = operations ?? throw new ArgumentNullException(nameof(operations), "Не удалось получить сервис операций iiko");
-            
-            Operations = service;
+            Operations = operations ?? throw new ArgumentNullException(nameof(operations), "Не удалось получить сервис операций iiko");
             Notifications = notifications;
             Credentials = credentials;
             IntegrationService = integrationService;

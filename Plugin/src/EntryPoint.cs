@@ -22,7 +22,7 @@ namespace Plugin
             { "ProjectName", "iiko-cancel" },
             { "SourceName", "iiko-cancel-plugin" },
             { "ReleaseVersion", $"{typeof(EntryPoint).Assembly.GetName().Version}" },
-            { "ReleaseType", $"dev" },
+            { "ReleaseType", "dev" },
         };
         
         [UsedImplicitly]

@@ -42,9 +42,7 @@ namespace CancelPlugin.App.Wpf.Extension
         /// </summary>
         public static OrderCardDto ChangeTimeTransfer(this OrderCardDto order, int minutes)
         {
-            var time = order.TimeTransfer;
-            var toTime = time.Add(TimeSpan.FromMinutes(minutes));
-            order.TimeTransfer = toTime;
+            order.TimeTransfer = order.TimeTransfer.Add(TimeSpan.FromMinutes(minutes));
 
             return order;
         }

@@ -83,7 +83,7 @@ namespace CancelPlugin.App.Wpf.Helpers
 
                     // Green or orange is applied only while the order is New. Pending and Overdue
                     // keep their status colours whatever the delay.
-                    if ((TimeSpan)args.NewValue == TimeSpan.Zero)
+                    if (obj.TimeTransfer == TimeSpan.Zero)
                     {
                         obj.Content = obj.MainButtonText.ToUpper();
                         if (obj.OrderStatus == DeliveryOrderStatus.New)

@@ -77,8 +77,7 @@ namespace CancelPlugin.App.Wpf.Model
                 {
                     if (File.Exists(_settingPath))
                     {
-                        string configFile = File.ReadAllText(_settingPath);
-                        Settings = JsonConvert.DeserializeObject<PluginSettingsDto>(configFile);
+                        Settings = JsonConvert.DeserializeObject<PluginSettingsDto>(File.ReadAllText(_settingPath));
                         PluginSettingSubject.OnNext(Settings);
                     }
                     else

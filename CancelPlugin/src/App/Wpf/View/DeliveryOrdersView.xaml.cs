@@ -56,8 +56,7 @@ namespace CancelPlugin.App.Wpf.View
                         ViewModel.DeliveryOrderList.Where(q => q.OrderId == card.OrderId).ToList()
                             .ForEach(o =>
                             {
-                                IVirtualKeyboard keyboard = GetKeyboardService.GetKeyboard();
-                                o.CancelCauseComment = keyboard.ShowKeyboard(o.CancelCauseComment);
+                                o.CancelCauseComment = GetKeyboardService.GetKeyboard().ShowKeyboard(o.CancelCauseComment);
                             });
                     });
                     RxWindowHelper.WidgetOpenStatus.OnNext(true);

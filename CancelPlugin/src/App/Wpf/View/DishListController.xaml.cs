@@ -172,7 +172,7 @@ namespace CancelPlugin.App.Wpf.View
                     {
                         control.CountHideElements = (int)args.NewValue;
                         // Keeps the button panel in step when the hidden count is set directly.
-                        control.ButtonPanel.Visibility = (int)args.NewValue == 0
+                        control.ButtonPanel.Visibility = control.CountHideElements == 0
                             ? Visibility.Collapsed
                             : Visibility.Visible;
                     }
