@@ -413,9 +413,7 @@ namespace CancelPlugin.App.Wpf.Model
         /// <param name="entityChangedEventArgs">интерфейс событий</param>
         private void ChangeOrders(Resto.Front.Api.Data.Common.EntityChangedEventArgs<IOrder> entityChangedEventArgs)
         {
-            var order = entityChangedEventArgs.Entity;
-
-            if (order is IDeliveryOrder deliveryOrder)
+            if (entityChangedEventArgs.Entity is IDeliveryOrder deliveryOrder)
             {
                 //NOTE: Создание нового заказа
                 if (entityChangedEventArgs.EventType == Resto.Front.Api.Data.Common.EntityEventType.Created)
@@ -503,7 +501,7 @@ namespace CancelPlugin.App.Wpf.Model
             {
                 Application.Current.Dispatcher.Invoke(() => {
                     PluginContext.Operations.GetDeliveryOrders(false)
-                    .Where(orders => _useStatus.Contains(orders.Status) && orders.Items.Where(item => item.Status != OrderItemStatus.Added).ToList().Count == 0)
+                    .Where(order => _useStatus.Contains(order.Status) && order.Items.Where(item => item.Status != OrderItemStatus.Added).ToList().Count == 0)
                     .ToList()
                     .ForEach(o => {
                         var orderCard = o.GetOrderCard(Settings);

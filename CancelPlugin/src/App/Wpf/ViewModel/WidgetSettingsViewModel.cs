@@ -40,13 +40,13 @@ namespace CancelPlugin.App.Wpf.ViewModel
             // fields.
             this.WhenAnyValue(x => x.Settings)
                 .Where(x => x != null)
-                .Subscribe(model => {
-                    MinutesToChangeStatus = model.MinutesToChangeStatus;
-                    YandexEatSource = model.YandexEatSource;
-                    DeliveryClubSource = model.DeliveryClubSource;
-                    OwnDeliverySource = model.OwnDeliverySource;
-                    OtherSource = model.OtherSource;
-                    IsEnableSoundNotification = model.IsEnableSoundNotification;
+                .Subscribe(settings => {
+                    MinutesToChangeStatus = settings.MinutesToChangeStatus;
+                    YandexEatSource = settings.YandexEatSource;
+                    DeliveryClubSource = settings.DeliveryClubSource;
+                    OwnDeliverySource = settings.OwnDeliverySource;
+                    OtherSource = settings.OtherSource;
+                    IsEnableSoundNotification = settings.IsEnableSoundNotification;
                 })
                 .DisposeWith(_disposable);
                 
